@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using NotesReminder.Models;
-using System.Windows;
 
 namespace NotesReminder
 {
@@ -21,16 +20,16 @@ namespace NotesReminder
         {
             get
             {
-                string baseDir = System.IO.Path.Combine(
+                string baseDir = Path.Combine(
                     Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
                     "NotesReminder");
 
-                if (!System.IO.Directory.Exists(baseDir))
+                if (!Directory.Exists(baseDir))
                 {
-                    System.IO.Directory.CreateDirectory(baseDir);
+                    Directory.CreateDirectory(baseDir);
                 }
 
-                string dbPath = System.IO.Path.Combine(baseDir, "NotesReminder.db");
+                string dbPath = Path.Combine(baseDir, "NotesReminder.db");
                 // Quotes around the path keep spaces or semicolons in the profile folder from
                 // breaking the connection string.
                 return $"Data Source=\"{dbPath}\";Version=3;";
