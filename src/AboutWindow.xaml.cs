@@ -12,7 +12,7 @@ namespace NotesReminder
         {
             get
             {
-                var ver = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+                var ver = Assembly.GetExecutingAssembly().GetName().Version;
                 string display = ver == null ? "Unknown" : $"{ver.Major}.{ver.Minor}.{ver.Build}";
                 return $"Version: {display}";
             }

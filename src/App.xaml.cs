@@ -6,7 +6,7 @@ namespace NotesReminder
 {
     public partial class App : Application
     {
-        public bool IsDarkTheme { get; private set; } = false;
+        public bool IsDarkTheme { get; private set; }
 
         protected override void OnStartup(StartupEventArgs e)
         {
